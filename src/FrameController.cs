@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Z.Tools.ZTween;
-using Z.Systems.SFXManager.Version2;
 
 public class FrameController : MonoBehaviour {
 

@@ -41,7 +41,6 @@ public class GameManager : MonoBehaviour {
 	[System.NonSerialized] public PhotoController photoController;
 	[System.NonSerialized] public ScanController scanController;
 	[System.NonSerialized] public FrameController frameController;
-	[System.NonSerialized] public VideoCameraController vidCamControl;
 	[System.NonSerialized] public CameraController cameraController;
 	[System.NonSerialized] public InputController inputController;
 

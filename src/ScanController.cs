@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using I2.Loc;
 using UnityEngine.UI;
-using MENotification;
 using UnityToolbag;
 using SA.Common.Pattern;
 

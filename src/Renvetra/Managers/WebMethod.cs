@@ -1,0 +1,8 @@
+namespace Renvetra.Managers
+{
+    public enum WebMethod
+    {
+        GET,
+        POST
+    }
+}
