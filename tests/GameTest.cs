@@ -53,7 +53,7 @@ public abstract class GameTest : IDisposable {
 		get { return GameManager.Instance; }
 	}
 
-	public void Dispose () {
+	public virtual void Dispose () {
 		EngineDriver.Reset ();
 		Directory.Delete (dataPath, true);
 	}

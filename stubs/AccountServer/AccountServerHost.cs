@@ -8,13 +8,6 @@ namespace AccountServer
     {
         private static readonly string[] RegisterFields = { "fullname", "email", "password", "birth_date", "gender" };
 
-        public static WebApplication Start(string url)
-        {
-            WebApplication app = Build(new[] { "--urls", url });
-            app.StartAsync().GetAwaiter().GetResult();
-            return app;
-        }
-
         public static WebApplication Build(string[] args)
         {
             WebApplicationBuilder builder = WebApplication.CreateBuilder(args);
