@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine {
 	public class Object {
@@ -85,9 +84,6 @@ namespace UnityEngine {
 		private bool _activeSelf = true;
 
 		public Transform transform { get; internal set; }
-
-		public GameObject () : this ("New Game Object") {
-		}
 
 		public GameObject (string name) {
 			this.name = name;
