@@ -1,7 +1,7 @@
 // Stand-in for the JSONObject plug-in (not JSONObject): a JSON value tree parsed by System.Text.Json and printed back.
 using System.Collections.Generic;
-using System.Globalization;
 using System.Text;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 
 public class JSONObject {
@@ -99,14 +99,14 @@ public class JSONObject {
 		return keys.Contains (name);
 	}
 
-	/// <summary>The value as JSON text: compact, or with one tab per level when pretty.</summary>
+	/// <summary>The value as compact JSON text; the scripts print nothing else.</summary>
 	public string Print (bool pretty = false) {
 		var sb = new StringBuilder ();
-		Write (sb, pretty, 0);
+		Write (sb);
 		return sb.ToString ();
 	}
 
-	private void Write (StringBuilder sb, bool pretty, int depth) {
+	private void Write (StringBuilder sb) {
 		switch (kind) {
 		case Kind.Object:
 		case Kind.Array:
@@ -115,20 +115,14 @@ public class JSONObject {
 			for (int n = 0; n < list.Count; n++) {
 				if (n > 0)
 					sb.Append (',');
-				if (pretty)
-					sb.Append ('\n').Append ('\t', depth + 1);
-				if (isObject) {
-					WriteString (sb, keys [n]);
-					sb.Append (pretty ? ": " : ":");
-				}
-				list [n].Write (sb, pretty, depth + 1);
+				if (isObject)
+					sb.Append (Quote (keys [n])).Append (':');
+				list [n].Write (sb);
 			}
-			if (pretty && list.Count > 0)
-				sb.Append ('\n').Append ('\t', depth);
 			sb.Append (isObject ? '}' : ']');
 			break;
 		case Kind.String:
-			WriteString (sb, str);
+			sb.Append (Quote (str));
 			break;
 		case Kind.Number:
 			sb.Append (str);
@@ -142,33 +136,10 @@ public class JSONObject {
 		}
 	}
 
-	private static void WriteString (StringBuilder sb, string text) {
-		sb.Append ('"');
-		foreach (char c in text) {
-			switch (c) {
-			case '"':
-				sb.Append ("\\\"");
-				break;
-			case '\\':
-				sb.Append ("\\\\");
-				break;
-			case '\n':
-				sb.Append ("\\n");
-				break;
-			case '\r':
-				sb.Append ("\\r");
-				break;
-			case '\t':
-				sb.Append ("\\t");
-				break;
-			default:
-				if (c < ' ')
-					sb.Append ("\\u").Append (((int)c).ToString ("x4", CultureInfo.InvariantCulture));
-				else
-					sb.Append (c);
-				break;
-			}
-		}
-		sb.Append ('"');
+	/// <summary>A JSON string, escaped by System.Text.Json; text outside ASCII stays as it is.</summary>
+	private static string Quote (string text) {
+		return JsonSerializer.Serialize (text, quoteOptions);
 	}
+
+	private static readonly JsonSerializerOptions quoteOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 }
