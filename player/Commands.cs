@@ -58,6 +58,8 @@ public static class Commands {
 			EngineDriver.SetOrientation ((DeviceOrientation)Enum.Parse (typeof(DeviceOrientation), arg));
 			return null;
 		case "pause":
+			// the game leaves / comes back to the foreground
+			EngineDriver.SendFocus (arg != "on");
 			EngineDriver.SendPause (arg == "on");
 			return null;
 		case "wait":
@@ -111,32 +113,56 @@ public static class Commands {
 	}
 
 	/// <summary>
+	/// Rounded to two places; an angle of 360 is 0.
+	/// </summary>
+	static string Num (float value, bool angle) {
+		double rounded = Math.Round (value, 2);
+		if (angle)
+			rounded %= 360;
+		return (rounded + 0D).ToString ("0.##", CultureInfo.InvariantCulture);
+	}
+
+	static string Vec (Vector3 v, bool angles = false) {
+		return "(" + Num (v.x, angles) + ", " + Num (v.y, angles) + ", " + Num (v.z, angles) + ")";
+	}
+
+	/// <summary>
 	/// The scene index, then each active Button, Text, InputField, Image, RawImage, Renderer and
-	/// IMGUI button.
+	/// IMGUI button, and each active 3D object moved, turned or scaled.
 	/// </summary>
 	public static string Screen () {
 		StringBuilder text = new StringBuilder ("scene " + EngineDriver.SceneIndex);
 		foreach (GameObject o in EngineDriver.Objects.Where (o => o.activeInHierarchy)) {
+			string turn = Num (o.transform.localEulerAngles.z, true);
+			string turned = turn == "0" ? string.Empty : " turned " + turn;
 			Button button = o.GetComponent<Button> ();
 			if (button != null && button.enabled)
-				text.Append ("\nButton " + o.name + (button.interactable ? string.Empty : " (disabled)"));
+				text.Append ("\nButton " + o.name + (button.interactable ? string.Empty : " (disabled)") + turned);
 			Text label = o.GetComponent<Text> ();
 			if (label != null && label.enabled)
-				text.Append ("\nText " + o.name + " \"" + label.text + "\"");
+				text.Append ("\nText " + o.name + " \"" + label.text + "\"" + turned);
 			InputField input = o.GetComponent<InputField> ();
 			if (input != null && input.enabled)
-				text.Append ("\nInputField " + o.name + " \"" + input.text + "\"");
+				text.Append ("\nInputField " + o.name + " \"" + input.text + "\"" + turned);
 			Image image = o.GetComponent<Image> ();
 			if (image != null && image.enabled)
-				text.Append ("\nImage " + o.name + " " + (image.sprite == null ? "no sprite" : "sprite " + image.sprite.name) + " " + image.color);
+				text.Append ("\nImage " + o.name + " " + (image.sprite == null ? "no sprite" : "sprite " + image.sprite.name) + " " + image.color + turned);
 			RawImage raw = o.GetComponent<RawImage> ();
-			if (raw != null && raw.enabled)
-				text.Append ("\nRawImage " + o.name + " " + (raw.texture == null ? "no texture" : "texture " + raw.texture.width + "x" + raw.texture.height));
+			if (raw != null && raw.enabled) {
+				WebCamTexture camera = raw.texture as WebCamTexture;
+				text.Append ("\nRawImage " + o.name + " " + (raw.texture == null ? "no texture" : "texture " + raw.texture.width + "x" + raw.texture.height)
+					+ (camera == null ? string.Empty : " " + camera.deviceName + (camera.isPlaying ? " playing" : " not playing")) + turned);
+			}
 			Renderer renderer = o.GetComponent<Renderer> ();
 			if (renderer != null) {
 				MaterialPropertyBlock block = new MaterialPropertyBlock ();
 				renderer.GetPropertyBlock (block);
 				text.Append ("\nRenderer " + o.name + " " + block.GetColor ("_Color"));
+			}
+			if (!(o.transform is RectTransform)) {
+				string position = Vec (o.transform.localPosition), rotation = Vec (o.transform.localEulerAngles, true), scale = Vec (o.transform.localScale);
+				if (position != "(0, 0, 0)" || rotation != "(0, 0, 0)" || scale != "(1, 1, 1)")
+					text.Append ("\nTransform " + o.name + " position " + position + " rotation " + rotation + " scale " + scale);
 			}
 		}
 		foreach (string label in EngineDriver.GUIButtons)

@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable {
 		EngineDriver.Reset ();
 		Environment.SetEnvironmentVariable ("PERSISTENT_DATA_PATH", dataPath);
 		Environment.SetEnvironmentVariable ("WEBCAM_IMAGE", null);
+		Environment.SetEnvironmentVariable ("PLATFORM", null);
 	}
 
 	/// <summary>Starts the player afresh (keeping the data folder), as `dotnet run --project player`.</summary>

@@ -138,6 +138,17 @@ public class SceneTests : GameTest {
 	}
 
 	[Fact]
+	public void OffAndroidTheSelfieBackButtonsWalkBackToTheMenu () {
+		Environment.SetEnvironmentVariable ("PLATFORM", "IPhonePlayer");
+		StartOnMenu ();
+		Play ("click btnSelfie", "wait 3", "click btnShootPortrait", "click btnShare");
+		Assert.Contains ("Button btnSave", Play ("click btnBackFromSharePhoto", "screen"));
+		Assert.Contains ("Button btnShootPortrait", Play ("click btnBackFromSavePhoto", "screen"));
+		Play ("click btnBackFromTakePhoto", "wait 2");
+		Assert.Equal (1, EngineDriver.SceneIndex);
+	}
+
+	[Fact]
 	public void CaptureFrameChoiceAndBackKeyAreIgnoredDuringTheOpenTransition () {
 		StartOnMenu ();
 		Play ("click btnSelfie");

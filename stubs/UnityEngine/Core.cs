@@ -80,7 +80,13 @@ namespace UnityEngine {
 
 		public static event LogCallback logMessageReceived;
 
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+		/// <summary>From the PLATFORM environment variable (Android, the default, or IPhonePlayer).</summary>
+		public static RuntimePlatform platform {
+			get {
+				string name = Environment.GetEnvironmentVariable ("PLATFORM");
+				return string.IsNullOrEmpty (name) ? RuntimePlatform.Android : Enum.Parse<RuntimePlatform> (name);
+			}
+		}
 		public static int targetFrameRate { get; set; } = -1;
 
 		/// <summary>From the PERSISTENT_DATA_PATH environment variable, else persistent/ here.</summary>
