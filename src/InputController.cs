@@ -54,7 +54,7 @@ public class InputController : MonoBehaviour {
 
 		// Horizontal drag turns the pivot around Y: dragging a full screen width adds
 		// RotationSpeed degrees.
-		Quaternion rot = Quaternion.Euler(pivot.localEulerAngles.x, (-ManipulationGesture.DeltaPosition.x / Screen.width) * RotationSpeed, pivot.localEulerAngles.z);
+		Quaternion rot = Quaternion.Euler(0f, (-ManipulationGesture.DeltaPosition.x / Screen.width) * RotationSpeed, 0f);
 		pivot.localRotation *= rot;
 
 		Vector3 currentScale = gameManager.photoController.transCompanionHolder.localScale;

@@ -99,6 +99,7 @@ public class LoginController : MonoBehaviour
             timeoutWorker = null;
 
             ShowInfoText(value);
+            StopCoroutine(textFadeWorker);
             textFadeWorker = TextFadeHandler();
             StartCoroutine(textFadeWorker);
         });

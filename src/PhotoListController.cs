@@ -10,11 +10,11 @@ public class PhotoListController : MonoBehaviour
     PhotoListData.PhotoListContent photoContent;
 
     /// <summary>
-    /// The getter reads the component's enabled flag, while the setter writes interactable.
+    /// Whether the photo's button can be pressed (its interactable flag).
     /// </summary>
     public bool ButtonEnabled
     {
-        get => btnPhoto.enabled;
+        get => btnPhoto.interactable;
         set
         {
             if (btnPhoto.interactable != value)

@@ -20,6 +20,7 @@ public class AccountTests : GameTest {
 	readonly IWebProxy proxy = HttpClient.DefaultProxy;
 	readonly List<IFormCollection> forms = new List<IFormCollection> ();
 	readonly List<IDisposable> servers = new List<IDisposable> ();
+	int failStatus;
 
 	static int FreePort () {
 		TcpListener listener = new TcpListener (IPAddress.Loopback, 0);
@@ -38,7 +39,12 @@ public class AccountTests : GameTest {
 		WebApplication server = AccountServerHost.Build (new[] { "--urls", "http://127.0.0.1:" + port });
 		server.Use (async (context, next) => {
 			forms.Add (await context.Request.ReadFormAsync ());
-			await next ();
+			if (failStatus == 0) {
+				await next ();
+			} else {
+				context.Response.StatusCode = failStatus;
+				await context.Response.WriteAsync ("Service down");
+			}
 		});
 		server.StartAsync ().GetAwaiter ().GetResult ();
 		servers.Add (server);
@@ -92,6 +98,11 @@ public class AccountTests : GameTest {
 		Play ("type PassInput wrong", "click LoginButt");
 		Until (() => info.text.StartsWith ("LOGIN FAIL"));
 		Assert.Equal ("LOGIN FAIL :: Invalid email or password", info.text);
+
+		failStatus = 503;
+		Play ("type PassInput pw", "click LoginButt");
+		Until (() => info.text.Contains ("503"));
+		Assert.Equal ("LOGIN FAIL :: HTTP/1.1 503 Service Unavailable", info.text);
 	}
 
 	[Fact]

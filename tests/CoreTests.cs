@@ -31,6 +31,38 @@ public class CoreTests : GameTest {
 	}
 
 	[Fact]
+	public void TweensTurnTheShortWayKeepTheirShakeAndEndOnTheirValues () {
+		Transform target = new GameObject ("target").transform;
+		Vector3 value = Vector3.zero;
+		ZTween Tween (float from, float to, float time, ZTweenEaseType ease, ZTweenActionType action = ZTweenActionType.NONE) {
+			return new ZTween ().Initialize (target, new Vector3 (from, 0F, 0F), new Vector3 (to, 0F, 0F), time, false, false, action)
+				.SetEaseType (ease).SetOnUpdateVector3 (v => value = v);
+		}
+
+		Tween (350F, 10F, 1F, ZTweenEaseType.LINEAR, ZTweenActionType.TRANSFORM_ROTATION).Update (0.5F, 0.5F);
+		Assert.Equal (360F, value.x, 3);
+		Tween (350F, 10F, 1F, ZTweenEaseType.EASE_IN_OUT_SINE, ZTweenActionType.TRANSFORM_ROTATION_LOCAL).Update (0.5F, 0.5F);
+		Assert.Equal (360F, value.x, 3);
+
+		ZTween shake = Tween (5F, 2F, 1F, ZTweenEaseType.SHAKE);
+		shake.Update (0.125F, 0.125F);
+		shake.Update (0.125F, 0.125F);
+		Assert.Equal (7F, value.x, 3);
+		Tween (5F, 2F, 1F, ZTweenEaseType.PUNCH).Update (0.112586F, 0.112586F);
+		Assert.Equal (5F + 2F * 0.9976035F, value.x, 3);
+
+		Tween (0F, 10F, 0F, ZTweenEaseType.LINEAR).Update (0.02F, 0.02F);
+		Assert.Equal (10F, value.x);
+		ZTween pingPong = Tween (0F, 10F, 1F, ZTweenEaseType.LINEAR).SetPingPong (true);
+		for (int i = 0; i < 4; i++)
+			pingPong.Update (0.6F, 0.6F);
+		Assert.Equal (0F, value.x);
+
+		Tween (0F, 10F, 1F, ZTweenEaseType.LINEAR, ZTweenActionType.TRANSFORM_POSITION).SetOrientToPath (true).Update (0.5F, 0.5F);
+		Assert.Equal (5F, target.position.x, 3);
+	}
+
+	[Fact]
 	public void CloseThenOpenTransitionHoldsIsTransitioningUntilEachFadeEnds () {
 		Start ();
 		TransitionController transition = Game.transitionController;

@@ -181,6 +181,10 @@ public class SceneTests : GameTest {
 		Assert.Equal (0F, pivot.localPosition.magnitude);
 		Assert.Equal (0F, pivot.localEulerAngles.y);
 		Assert.Equal (1F, holder.localScale.x);
+		pivot.localEulerAngles = new Vector3 (10F, 0F, 0F);
+		Vector3 up = pivot.localRotation * Vector3.up;
+		Play ("gesture ManipulationGesture 108 0 1", "gesture ManipulationGesture 108 0 1");
+		Assert.Equal (0F, (pivot.localRotation * Vector3.up - up).magnitude, 3);
 
 		Play ("click btnShoot", "click btnSave", "click btnShare", "click btnShareInsta");
 		Assert.Contains ("GameAnalytics design event capture:ar:Bear (1)", log);

@@ -112,6 +112,13 @@ namespace UnityEngine {
 			fields.Add (new KeyValuePair<string, string> (fieldName, value));
 		}
 	}
+
+	public sealed class WWW {
+		/// <summary>Form URL encoding: a space becomes '+', other reserved characters %XX.</summary>
+		public static string EscapeURL (string s) {
+			return System.Net.WebUtility.UrlEncode (s);
+		}
+	}
 }
 
 namespace UnityEngine.Networking {
@@ -129,6 +136,7 @@ namespace UnityEngine.Networking {
 
 		public bool isError { get; private set; }
 		public string error { get; private set; }
+		public long responseCode { get; private set; }
 		public DownloadHandler downloadHandler { get; } = new DownloadHandler ();
 
 		public static UnityWebRequest Get (string uri) {
@@ -152,6 +160,11 @@ namespace UnityEngine.Networking {
 					using (HttpClient client = new HttpClient ()) {
 						HttpResponseMessage response = await client.SendAsync (request);
 						downloadHandler.text = await response.Content.ReadAsStringAsync ();
+						responseCode = (long)response.StatusCode;
+						// An HTTP error status is no network error: isError stays false, and error
+						// gives the status line.
+						if (responseCode >= 400)
+							error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
 					}
 				} catch (Exception e) {
 					isError = true;

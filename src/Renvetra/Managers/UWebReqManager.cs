@@ -61,7 +61,7 @@ namespace Renvetra.Managers
 
                         foreach (string key in jsonObj.keys)
                         {
-                            requestURL += key + "=" + jsonObj.GetField(key).str + "&";
+                            requestURL += key + "=" + WWW.EscapeURL(jsonObj.GetField(key).str) + "&";
                         }
 
                         requestURL = requestURL.Substring(0, requestURL.Length-1);
@@ -100,7 +100,7 @@ namespace Renvetra.Managers
             JSONObject json = new JSONObject(web.downloadHandler.text, -2, false, false);
             Debug.Log("response length: " + web.downloadHandler.text.Length);
             Debug.Log("has status ? " + json.HasField("status"));
-            if (!json.HasField("status"))
+            if (!json.HasField("status") && web.responseCode < 400)
             {
                 if(onComplete != null)
                     onComplete.Invoke(json);
@@ -109,7 +109,7 @@ namespace Renvetra.Managers
                 yield break;
             }
 
-            if (json.GetField("status").b)
+            if (json.HasField("status") && json.GetField("status").b)
             {
                 if (onComplete != null)
                     onComplete.Invoke(json);
@@ -118,7 +118,7 @@ namespace Renvetra.Managers
             }
             else
             {
-                string errorMessage = json.GetField("message").str;
+                string errorMessage = json.HasField("message") ? json.GetField("message").str : web.error;
                 if (onError != null)
                     onError.Invoke(errorMessage);
                 else
@@ -168,7 +168,7 @@ namespace Renvetra.Managers
 
                         foreach (string key in jsonObj.keys)
                         {
-                            requestURL += key + "=" + jsonObj.GetField(key).str + "&";
+                            requestURL += key + "=" + WWW.EscapeURL(jsonObj.GetField(key).str) + "&";
                         }
 
                         requestURL = requestURL.Substring(0, requestURL.Length - 1);
@@ -205,7 +205,7 @@ namespace Renvetra.Managers
 
             JSONObject json = new JSONObject(web.downloadHandler.text, -2, false, false);
 
-            if (json.GetField("status").b)
+            if (json.HasField("status") ? json.GetField("status").b : web.responseCode < 400)
             {
                 if (onComplete != null)
                     onComplete.Invoke(json);
@@ -214,7 +214,7 @@ namespace Renvetra.Managers
             }
             else
             {
-                string errorMessage = json.GetField("message").str;
+                string errorMessage = json.HasField("message") ? json.GetField("message").str : web.error;
                 if (onError != null)
                     onError.Invoke(errorMessage);
                 else

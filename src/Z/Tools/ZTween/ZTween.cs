@@ -150,8 +150,8 @@ namespace Z.Tools.ZTween {
             goAutoDispose = null;
             isAutoDisposeUseMonitoredGO = false;
 
-            InitializeZTweenValues(valueFrom, valueTo);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(valueFrom, valueTo);
 
             return this;
         }
@@ -163,8 +163,8 @@ namespace Z.Tools.ZTween {
             goAutoDispose = null;
             isAutoDisposeUseMonitoredGO = false;
 
-            InitializeZTweenValues(values);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(values);
 
             return this;
         }
@@ -185,8 +185,8 @@ namespace Z.Tools.ZTween {
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(valueFrom, valueTo);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(valueFrom, valueTo);
 
             return this;
         }
@@ -202,8 +202,8 @@ namespace Z.Tools.ZTween {
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(values);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(values);
 
             return this;
         }
@@ -221,8 +221,8 @@ namespace Z.Tools.ZTween {
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(valueFrom, valueTo);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(valueFrom, valueTo);
 
             return this;
         }
@@ -238,8 +238,8 @@ namespace Z.Tools.ZTween {
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(values);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(values);
 
             return this;
         }
@@ -255,8 +255,8 @@ namespace Z.Tools.ZTween {
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(valueFrom, valueTo);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(valueFrom, valueTo);
 
             return this;
         }
@@ -272,8 +272,8 @@ namespace Z.Tools.ZTween {
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(values);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(values);
 
             return this;
         }
@@ -290,8 +290,8 @@ namespace Z.Tools.ZTween {
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(valueFrom, valueTo);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(valueFrom, valueTo);
 
             return this;
         }
@@ -307,8 +307,8 @@ namespace Z.Tools.ZTween {
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(values);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(values);
 
             return this;
         }
@@ -325,8 +325,8 @@ namespace Z.Tools.ZTween {
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(valueFrom, valueTo);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(valueFrom, valueTo);
 
             return this;
         }
@@ -342,8 +342,8 @@ namespace Z.Tools.ZTween {
                 isAutoDisposeUseMonitoredGO = true;
             }
 
-            InitializeZTweenValues(values);
             InitializeZTweenProperties(timeLength, isUseVector2, isUseVector3, actionType);
+            InitializeZTweenValues(values);
 
             return this;
         }
@@ -363,9 +363,9 @@ namespace Z.Tools.ZTween {
                                             !isUseVector2 && !isUseVector3 ? 0.0f : GetClosestRotation(valueFrom.y, valueTo.y),
                                             !isUseVector3 ? 0.0f : GetClosestRotation(valueFrom.z, valueTo.z));
 
-                // valueDiff is taken from the raw valueTo, not the adjusted target. The quad eases
-                // use valueDiff, while the other eases use valueZTweenTo.
-                valueDiff = valueTo - valueFrom;
+                // valueDiff is taken from the adjusted target. The linear and quad eases use
+                // valueDiff, while the other eases use valueZTweenTo.
+                valueDiff = valueZTweenTo - valueFrom;
             }
             else {
                 valueZTweenFrom = valueFrom;
@@ -929,16 +929,21 @@ namespace Z.Tools.ZTween {
                                 tick = -tick;
                             }
                         }
+                        else {
+                            // The last return leg is clamped so the final value written is
+                            // exactly the start value.
+                            tick = 0.0f;
+                        }
                     }
                     else {
                         tick = 0.0f;
                     }
                 }
 
-                // The normalised progress from 0 to 1 that every ease reads. timeLength 0 would
-                // divide by zero here, which is why the delay branch replaces a zero length with
-                // 1.
-                ratioZTween = tick / timeLength;
+                // The normalised progress from 0 to 1 that every ease reads. A zero length with no
+                // delay jumps to the end of its leg: the end value forward, the start value on a
+                // ping-pong return.
+                ratioZTween = timeLength > 0.0f ? tick / timeLength : (direction > 0 ? 1.0f : 0.0f);
 
                 #region AnimationCurve Method
 
@@ -1136,25 +1141,23 @@ namespace Z.Tools.ZTween {
                         break;
 
                     case ZTweenEaseType.SHAKE:
-                        // This reassigns valueZTweenTo on every frame, so the offset is added
-                        // again each time the shake runs.
-                        valueZTweenTo = valueZTweenFrom + valueZTweenTo;
-                        valueDiff = valueZTweenTo - valueZTweenFrom;
+                        // The end value is the offset the shake swings to and back around the
+                        // start value, so it is the curve's amplitude on every frame.
+                        valueDiff = valueZTweenTo;
 
                         // The second argument passed to CalculateTweenOnAnimationCurve is its diff
                         // parameter.
-                        valueZTweenCurrent = new Vector3(CalculateTweenOnAnimationCurve(valueZTweenFrom.x, valueZTweenTo.x, ratioZTween, shakeAnimationCurve),
-                                                         !isUseVector2 && !isUseVector3 ? 0.0f : CalculateTweenOnAnimationCurve(valueZTweenFrom.y, valueZTweenTo.y, ratioZTween, shakeAnimationCurve),
-                                                         !isUseVector3 ? 0.0f : CalculateTweenOnAnimationCurve(valueZTweenFrom.z, valueZTweenTo.z, ratioZTween, shakeAnimationCurve));
+                        valueZTweenCurrent = new Vector3(CalculateTweenOnAnimationCurve(valueZTweenFrom.x, valueDiff.x, ratioZTween, shakeAnimationCurve),
+                                                         !isUseVector2 && !isUseVector3 ? 0.0f : CalculateTweenOnAnimationCurve(valueZTweenFrom.y, valueDiff.y, ratioZTween, shakeAnimationCurve),
+                                                         !isUseVector3 ? 0.0f : CalculateTweenOnAnimationCurve(valueZTweenFrom.z, valueDiff.z, ratioZTween, shakeAnimationCurve));
                         break;
 
                     case ZTweenEaseType.PUNCH:
-                        valueZTweenTo = valueZTweenFrom + valueZTweenTo;
-                        valueDiff = valueZTweenTo - valueZTweenFrom;
+                        valueDiff = valueZTweenTo;
 
-                        valueZTweenCurrent = new Vector3(CalculateTweenOnAnimationCurve(valueZTweenFrom.x, valueZTweenTo.x, ratioZTween, punchAnimationCurve),
-                                                         !isUseVector2 && !isUseVector3 ? 0.0f : CalculateTweenOnAnimationCurve(valueZTweenFrom.y, valueZTweenTo.y, ratioZTween, punchAnimationCurve),
-                                                         !isUseVector3 ? 0.0f : CalculateTweenOnAnimationCurve(valueZTweenFrom.z, valueZTweenTo.z, ratioZTween, punchAnimationCurve));
+                        valueZTweenCurrent = new Vector3(CalculateTweenOnAnimationCurve(valueZTweenFrom.x, valueDiff.x, ratioZTween, punchAnimationCurve),
+                                                         !isUseVector2 && !isUseVector3 ? 0.0f : CalculateTweenOnAnimationCurve(valueZTweenFrom.y, valueDiff.y, ratioZTween, punchAnimationCurve),
+                                                         !isUseVector3 ? 0.0f : CalculateTweenOnAnimationCurve(valueZTweenFrom.z, valueDiff.z, ratioZTween, punchAnimationCurve));
                         break;
 
                     default:
@@ -1177,15 +1180,15 @@ namespace Z.Tools.ZTween {
                 }
                 else if( actionType == ZTweenActionType.TRANSFORM_POSITION ) {
                     transform.position = valueZTweenCurrent;
-                    // Look-ahead of 0.001 along the path. It is skipped near the end, so looking
-                    // ahead never runs past a ratio of 1.
-                    if( isOrientToPath && ratioZTween < 0.999f ) {
+                    // Look-ahead of 0.001 along the path, for a tween through an array of points.
+                    // It is skipped near the end, so looking ahead never runs past a ratio of 1.
+                    if( isOrientToPath && isUseArrayValues && ratioZTween < 0.999f ) {
                         transform.LookAt(GetPoint(ratioZTween + 0.001f), Vector3.up);
                     }
                 }
                 else if( actionType == ZTweenActionType.TRANSFORM_POSITION_LOCAL ) {
                     transform.localPosition = valueZTweenCurrent;
-                    if( isOrientToPath && ratioZTween < 0.999f ) {
+                    if( isOrientToPath && isUseArrayValues && ratioZTween < 0.999f ) {
                         // The path is in local space, so the look-ahead point is converted to
                         // world space before LookAt. A root object without a parent uses the point
                         // as it is.
@@ -1216,7 +1219,7 @@ namespace Z.Tools.ZTween {
                 }
                 else if( actionType == ZTweenActionType.TRANSFORM_ANCHORED_POSITION ) {
                     rectTransform.anchoredPosition = new Vector2(valueZTweenCurrent.x, valueZTweenCurrent.y);
-                    if( isOrientToPath && ratioZTween < 0.999f ) {
+                    if( isOrientToPath && isUseArrayValues && ratioZTween < 0.999f ) {
                         // 2D facing: the angle of the local direction of travel from x and y
                         // becomes a z rotation. The local variable hides the class field named
                         // direction only inside this block.
@@ -1228,7 +1231,7 @@ namespace Z.Tools.ZTween {
                 }
                 else if( actionType == ZTweenActionType.TRANSFORM_ANCHORED_POSITION_3D ) {
                     rectTransform.anchoredPosition3D = valueZTweenCurrent;
-                    if( isOrientToPath && ratioZTween < 0.999f ) {
+                    if( isOrientToPath && isUseArrayValues && ratioZTween < 0.999f ) {
                         Vector3 direction = GetPoint(ratioZTween + 0.001f) - rectTransform.anchoredPosition3D;
                         float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 
